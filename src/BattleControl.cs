@@ -365,9 +365,7 @@ public class BattleControl : MonoBehaviour
         SpawnPool audioPool = audioRoot.GetComponent<SpawnPool>();
         audioPool.DespawnAll();
         audioPool.gameObject.SetActive(false);
-        // This one destroys only the SpawnPool component, unlike the other pools, which destroy
-        // their whole GameObject.
-        UnityEngine.Object.Destroy(audioPool);
+        UnityEngine.Object.Destroy(audioPool.gameObject);
 
         GameObject buffRoot = GameObject.Find("Game/BuffPool");
         SpawnPool buffPool = buffRoot.GetComponent<SpawnPool>();
@@ -1235,7 +1233,7 @@ public class BattleControl : MonoBehaviour
             unit.site = site;
             unit.isAttack = isAttack;
             unit.maxHp = data.maxHp;
-            unit.heath = data.maxHp;
+            unit.heath = data.hp;
             unit.initAnger = data.initenergy;
             unit.anger = data.energy;
             unit.enterTime = data.enterTime;

@@ -704,6 +704,7 @@ public class Battle_OnceDataWrap
 		 	   LuaDLL.luaL_error(L, "attempt to index skillPic on a nil value");
 		}
 
+		o.skillPic = LuaScriptMgr.GetString(L, 3);
 		return 0;
 	}
 

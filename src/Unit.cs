@@ -795,12 +795,11 @@ public class Unit : MonoBehaviour
     public void doRevive(UnitData data)
     {
         revive();
-        // Health takes the revived value, but the bar is still drawn at 100%.
         heath = data.hp;
         if (_scriptHPBar != null)
         {
             _scriptHPBar.gameObject.SetActive(true);
-            _scriptHPBar.setHp(100);
+            _scriptHPBar.setHp(heath * 100 / maxHp);
             _scriptHPBar.setMp(anger);
         }
 

@@ -1,0 +1,5 @@
+/// <summary>One big missile at each target.</summary>
+public class GuanYuDaDaoDan : SuperSkillBase
+{
+    public GuanYuDaDaoDan() : base(Unit.BombPath.missle, 1) { }
+}

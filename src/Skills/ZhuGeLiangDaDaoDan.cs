@@ -1,0 +1,5 @@
+/// <summary>One big missile at each target.</summary>
+public class ZhuGeLiangDaDaoDan : SuperSkillBase
+{
+    public ZhuGeLiangDaDaoDan() : base(Unit.BombPath.missle, 1) { }
+}

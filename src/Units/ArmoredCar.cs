@@ -1,0 +1,8 @@
+/// <summary>A unit whose bombs fly along the line path.</summary>
+public class ArmoredCar : FightUnit
+{
+    protected override BombPath bombPath
+    {
+        get { return BombPath.line; }
+    }
+}

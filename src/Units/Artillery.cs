@@ -1,0 +1,8 @@
+/// <summary>A unit whose bombs fly along the parabole path.</summary>
+public class Artillery : FightUnit
+{
+    protected override BombPath bombPath
+    {
+        get { return BombPath.parabole; }
+    }
+}

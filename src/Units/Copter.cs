@@ -1,0 +1,45 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>A copter (a pet): it flies in along its plane path and makes a firing run on its turn.</summary>
+public class Copter : FightUnit
+{
+    public CopterMove tracker;
+    public Transform enterWaypoint;
+    public Transform standWaypoint;
+    public Transform fireWaypoint;
+
+    protected override BombPath bombPath
+    {
+        get { return BombPath.missle; }
+    }
+
+    protected override void onMove()
+    {
+        gameObject.SetActive(true);
+        setBodyVisible(true);
+        _transform.position = enterWaypoint.position;
+        StartCoroutine(flyTo(standWaypoint, () =>
+        {
+            stand();
+            BattleControl.GetInstance().onEnter(this);
+        }));
+    }
+
+    protected override void onFire()
+    {
+        StartCoroutine(flyTo(fireWaypoint, () => fireBombs(() => StartCoroutine(flyTo(standWaypoint, () => nextOnce(0.5f))))));
+    }
+
+    private IEnumerator flyTo(Transform waypoint, CallBack onArrive)
+    {
+        tracker.target = waypoint;
+        tracker.enabled = true;
+        while ((_transform.position - waypoint.position).magnitude > 0.1f)
+        {
+            yield return null;
+        }
+        tracker.enabled = false;
+        onArrive();
+    }
+}

@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// What the unit types share: the model's Animation and points, and a turn that fires one bomb
+/// at each target of the once along the type's bomb path and ends after the last landing.
+/// </summary>
+public abstract class FightUnit : Unit
+{
+    private static readonly string[] firePointPaths =
+    {
+        "Root/dipan/houzuoli/RotationPoint/FirePoint",
+        "Root/dipan/RotationPoint2/RotationPoint/FirePoint",
+        "Root/Dummy001/houzuoli/RotationPoint01/RotationPoint/FirePoint",
+        "Root/dipan/RotationPoint/FirePoint",
+        "Root/FirePoint",
+    };
+
+    public Transform firePoint { get; private set; }
+
+    protected abstract BombPath bombPath { get; }
+
+    public override void onLoad()
+    {
+        anim = unitModel.GetComponent<Animation>();
+        BloodPoint = unitModel.Find("Root/BloodPoint") ?? _transform;
+        hitPoint = unitModel.Find("Root/HitPoint");
+        rootPoint = unitModel.Find("Root") ?? _transform;
+        foreach (string path in firePointPaths)
+        {
+            firePoint = firePoint ?? unitModel.Find(path);
+        }
+        firePoint = firePoint ?? _transform;
+    }
+
+    protected override void onFire()
+    {
+        fireBombs(() => nextOnce(0.5f));
+    }
+
+    protected void fireBombs(CallBack onDone)
+    {
+        anim.Play(anim_attack);
+        _bombManager.fireOnce(firePoint.position, _once, bombPath, 1, () =>
+        {
+            stand();
+            onDone();
+        });
+    }
+}

@@ -749,7 +749,11 @@ end", "LuaScriptMgr"));
                 case LuaType.Nil:
                     return !type.IsValueType || Nullable.GetUnderlyingType(type) != null ? 1 : -1;
                 case LuaType.Number:
-                    return type.IsPrimitive && type != typeof(bool) && type != typeof(char) || type.IsEnum ? 2 : (isObject ? 1 : -1);
+                    if (type == typeof(float) || type == typeof(double))
+                    {
+                        return lua.IsInteger(index) ? 2 : 3;
+                    }
+                    return type.IsPrimitive && type != typeof(bool) && type != typeof(char) || type.IsEnum ? (lua.IsInteger(index) ? 3 : 2) : (isObject ? 1 : -1);
                 case LuaType.String:
                     return type == typeof(string) ? 2 : (isObject ? 1 : -1);
                 case LuaType.Boolean:

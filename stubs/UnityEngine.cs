@@ -15,7 +15,14 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        private string _name;
+
+        public virtual string name
+        {
+            get { return _name; }
+            set { _name = value; }
+        }
+
         internal bool destroyed;
 
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
@@ -267,6 +274,12 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         internal bool awoken;
+
+        public override string name
+        {
+            get { return gameObject.name; }
+            set { gameObject.name = value; }
+        }
 
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
@@ -727,6 +740,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string name)
         {
             EngineLoop.Reset();
+            RenderSettings.fog = true;
             active = new Scene { name = name };
         }
     }

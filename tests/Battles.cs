@@ -39,21 +39,29 @@ public static class Battles
     public static readonly string Duel = Unit(1, 1, "Tank") + ", " + Unit(11, 1, "Tank");
 
     private static StringWriter screen;
+    private static readonly List<string> seen = new List<string>();
 
     /// <summary>Starts the battle with the console captured.</summary>
     public static BattleControl Start(string reply, Action<GameControl> configure = null)
     {
         screen = new StringWriter();
+        seen.Clear();
         Console.SetOut(screen);
         return BattleHost.Start(reply, configure);
     }
 
-    /// <summary>The label texts shown since the start (or the last call), in order.</summary>
+    /// <summary>The label texts shown since the start, in order.</summary>
     public static List<string> Shown()
     {
-        List<string> texts = screen.ToString().Split('\n').Where(l => l.StartsWith("[")).Select(l => l.Substring(l.IndexOf(']') + 2).TrimEnd('\r')).ToList();
+        seen.AddRange(screen.ToString().Split('\n').Where(l => l.StartsWith("[")).Select(l => l.Substring(l.IndexOf(']') + 2).TrimEnd('\r')));
         screen.GetStringBuilder().Clear();
-        return texts;
+        return seen;
+    }
+
+    /// <summary>Steps until the text has been shown.</summary>
+    public static bool Until(string text, float seconds = 60f)
+    {
+        return Run(() => Shown().Contains(text), seconds);
     }
 
     public static bool Run(Func<bool> done, float seconds = 60f)

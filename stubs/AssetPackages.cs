@@ -118,8 +118,6 @@ namespace PathologicalGames
                 }
             }
         }
-
-        public bool IsSpawned(Transform item) { return prefabOf.ContainsKey(item) && !despawned.Contains(item); }
     }
 }
 
@@ -136,7 +134,6 @@ namespace UnityStandardAssets.Utility
 
     public class WaypointProgressTracker : MonoBehaviour
     {
-        public WaypointCircuit circuit;
         public Transform target;
     }
 }

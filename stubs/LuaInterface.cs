@@ -67,9 +67,7 @@ namespace LuaInterface
 
     public static class Debugger
     {
-        public static void Log(string message) { UnityEngine.Debug.Log(message); }
         public static void LogWarning(string message) { UnityEngine.Debug.LogWarning(message); }
-        public static void LogError(string message) { UnityEngine.Debug.LogError(message); }
     }
 
     public class LuaFunction

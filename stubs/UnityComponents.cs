@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's components that only draw or sound: each keeps the state the
-// battle layer sets and reads; Camera also projects between world and screen.
+// battle layer sets and reads; Camera also projects world points to the screen.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Rendering;
@@ -9,42 +9,18 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
-        public bool orthographic;
-        public float orthographicSize = 1f;
 
         public Vector3 WorldToScreenPoint(Vector3 world)
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (world - transform.position);
-            if (orthographic)
-            {
-                float unit = Screen.height / (2f * orthographicSize);
-                return new Vector3(Screen.width / 2f + local.x * unit, Screen.height / 2f + local.y * unit, local.z);
-            }
             float focal = Screen.height / 2f / (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
             float depth = Math.Abs(local.z) < 1e-4f ? 1e-4f : local.z;
             return new Vector3(Screen.width / 2f + local.x * focal / depth, Screen.height / 2f + local.y * focal / depth, local.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 screen)
-        {
-            Vector3 local;
-            if (orthographic)
-            {
-                float unit = Screen.height / (2f * orthographicSize);
-                local = new Vector3((screen.x - Screen.width / 2f) / unit, (screen.y - Screen.height / 2f) / unit, screen.z);
-            }
-            else
-            {
-                float focal = Screen.height / 2f / (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
-                local = new Vector3((screen.x - Screen.width / 2f) * screen.z / focal, (screen.y - Screen.height / 2f) * screen.z / focal, screen.z);
-            }
-            return transform.position + transform.rotation * local;
         }
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
         public int sortingLayerID;
     }

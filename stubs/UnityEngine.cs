@@ -283,7 +283,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
-        public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
 
         internal virtual void awake() { awoken = true; }
     }
@@ -366,22 +365,9 @@ namespace UnityEngine
             }
             coroutines.Clear();
         }
-
-        public void Invoke(string method, float delay)
-        {
-            StartCoroutine(invokeLater(method, delay));
-        }
-
-        private IEnumerator invokeLater(string method, float delay)
-        {
-            yield return new WaitForSeconds(delay);
-            send(method);
-        }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform _parent;
@@ -424,8 +410,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetParent(Transform parent) { this.parent = parent; }
-
         public Vector3 lossyScale { get { return (object)_parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale); } }
 
         public Vector3 position
@@ -438,12 +422,6 @@ namespace UnityEngine
         {
             get { return (object)_parent == null ? localRotation : _parent.rotation * localRotation; }
             set { localRotation = (object)_parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -481,8 +459,6 @@ namespace UnityEngine
         }
 
         public Transform FindChild(string path) { return Find(path); }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 
     public static class Time
@@ -500,10 +476,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool quiet;
-        public static void Log(object message) { if (!quiet) Console.WriteLine(message); }
+        public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Log(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 
     public static class RenderSettings
@@ -718,8 +692,6 @@ namespace UnityEngine
             Time.time = 0;
             Time.frameCount = 0;
         }
-
-        public static IEnumerable<GameObject> sceneRoots { get { return roots.Where(r => r.inScene && !r.destroyed); } }
     }
 }
 

@@ -412,11 +412,16 @@ end", "LuaScriptMgr"));
         public static object GetNetObjectSelf(IntPtr L, int index, string typeName)
         {
             object o = GetLuaObject(L, index);
-            if (o == null || (o.GetType().FullName != typeName && !o.GetType().GetInterfaces().Concat(new[] { o.GetType().BaseType }).Any(t => t != null && t.FullName == typeName)))
+            for (Type t = o == null ? null : o.GetType(); t != null; t = t.BaseType)
             {
-                LuaDLL.luaL_error(L, string.Format("bad argument #{0} ({1} expected, got {2})", index, typeName, o == null ? Lua.FromIntPtr(L).TypeName(Lua.FromIntPtr(L).Type(index)) : o.GetType().FullName));
+                if (t.FullName == typeName)
+                {
+                    return o;
+                }
             }
-            return o;
+            Lua lua = Lua.FromIntPtr(L);
+            LuaDLL.luaL_error(L, string.Format("bad argument #{0} ({1} expected, got {2})", index, typeName, o == null ? lua.TypeName(lua.Type(index)) : o.GetType().FullName));
+            return null;
         }
 
         public static T GetUnityObject<T>(IntPtr L, int index) where T : class { return GetLuaObject(L, index) as T; }
@@ -672,11 +677,6 @@ end", "LuaScriptMgr"));
             Type type = ((TypeProxy)GetLuaObject(L, 1)).type;
             object[] args;
             MethodBase ctor = pick(L, type.GetConstructors(), 2, out args);
-            if (ctor == null && type.IsValueType && args == null && LuaDLL.lua_gettop(L) == 1)
-            {
-                PushObject(L, Activator.CreateInstance(type));
-                return 1;
-            }
             if (ctor == null)
             {
                 LuaDLL.luaL_error(L, "no constructor of " + type.Name + " takes these arguments");

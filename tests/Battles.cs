@@ -73,9 +73,4 @@ public static class Battles
     {
         return BattleControl.GetInstance().getUnitById(id);
     }
-
-    public static T Find<T>(string path) where T : class
-    {
-        return GameObject.Find(path).GetComponent<T>();
-    }
 }

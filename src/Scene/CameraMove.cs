@@ -59,10 +59,6 @@ public class CameraMove : MonoBehaviour
         // The follow models keep behind the target: along followDir, or along its facing turned
         // by offsetAngle.
         Vector3 dir = model == Model.followTank ? followDir : Quaternion.AngleAxis(offsetAngle, Vector3.up) * target.forward;
-        if (model == Model.next && !isBeginNext)
-        {
-            isBeginNext = true;
-        }
         transform.position = target.position - dir.normalized * followDistance + Vector3.up * followHeight;
         transform.LookAt(target);
     }

@@ -17,7 +17,7 @@ public class StoryControl : MonoBehaviour
             {
                 float along = t / seconds * (path.Length - 1);
                 int i = Mathf.FloorToInt(along);
-                Vector3 to = path[Mathf.FloorToInt(Mathf.Clamp(i + 1, 0, path.Length - 1))];
+                Vector3 to = path[System.Math.Min(i + 1, path.Length - 1)];
                 _camera.transform.position = Vector3.Lerp(path[i], to, along - i) + Vector3.up * 10f;
                 _camera.transform.LookAt(to);
             }

@@ -463,7 +463,7 @@ public class BattleControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Starts the enemy entry. In normal mode every unit with enterTime 0 and a move AI moves in.
+    /// Starts the enemy entry. In normal mode every living unit with enterTime 0 and a move AI moves in.
     /// Otherwise only the comma-separated ids move. _needEnterUnitNum counts the arrivals that
     /// onEnter waits for.
     /// </summary>
@@ -477,7 +477,7 @@ public class BattleControl : MonoBehaviour
             for (int i = 0; i < attackTanks.Length; i++)
             {
                 Unit unit = attackTanks[i];
-                if (unit != null && unit.enterTime == 0 && unit.moveAIScript)
+                if (unit != null && unit.isAlive && unit.enterTime == 0 && unit.moveAIScript)
                 {
                     unit.isAllies = false;
                     unit.setBodyVisible(true);
@@ -628,6 +628,7 @@ public class BattleControl : MonoBehaviour
                     unit.setBodyVisible(true);
                     unit.move();
                     player = unit;
+                    this._needEnterUnitNum++;
                 }
             }
         }
@@ -806,7 +807,7 @@ public class BattleControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Chooses the player role: the last attack unit in slots 0..5 with enterTime 0, stopping early
+    /// Chooses the player role: the last living attack unit in slots 0..5 with enterTime 0, stopping early
     /// at site 2 or 5. It throws when no such unit exists.
     /// </summary>
     public void enter()
@@ -817,7 +818,7 @@ public class BattleControl : MonoBehaviour
             for (int i = 0; i < 6; i++)
             {
                 Unit unit = this.attackTanks[i];
-                if (unit != null && unit.enterTime == 0)
+                if (unit != null && unit.isAlive && unit.enterTime == 0)
                 {
                     this.player = unit;
                     if (this.player.site == 2 || this.player.site == 5)

@@ -759,6 +759,9 @@ public class Unit : MonoBehaviour
             _scriptHPBar.setMp(anger);
         }
 
+        if (moveAIScript != null)
+            moveAIScript.m_Target = moveFollowTarget;
+
         isPlayerEnter = false;
         clearBuffEffect();
         onRevive();

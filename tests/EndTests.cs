@@ -45,6 +45,20 @@ public class EndTests
     }
 
     [Fact]
+    public void ThreeStagesPassOverTheDeadAndDriveTheRevivedWithATankAndACopterEnteringTogether()
+    {
+        string stage1 = string.Join(", ", Unit(1, 1, "Tank"), Unit(2, 1, "Tank", 1000, "enterTime = 1"), Unit(4, 1, "Tank"), Unit(7, 5, "Copter"), Unit(11, 1, "Tank"), Unit(12, 1, "Tank")) + "|"
+            + string.Join(", ", Once(11, 1, Hit(1, 11, 0, 101)), Once(2, 12, Hit(12, 2, 800, 102)), Once(7, 11, Hit(11, 7, 0, 103)),
+                Once(12, 4, Hit(4, 12, 900, 104), ",\"otherList\":[{\"targetId\":1,\"effectType\":18,\"hp\":1000}]"), Once(4, 12, Hit(12, 4, 0, 105)));
+        string stage2 = string.Join(", ", Unit(1, 1, "Tank"), Unit(4, 1, "Tank"), Unit(13, 1, "Tank")) + "|"
+            + string.Join(", ", Once(13, 4, Hit(4, 13, 0, 106)), Once(1, 13, Hit(13, 1, 500, 107)), Once(13, 1, Hit(1, 13, 800, 108)), Once(7, 13, Hit(13, 7, 0, 109)));
+        string stage3 = Unit(1, 1, "Tank") + ", " + Unit(14, 1, "Tank") + "|" + Once(1, 14, Hit(14, 1, 0, 110));
+        Start(Reply("story = { { time = 5, allies = '2,7' } }", stage1, stage2, stage3));
+        Assert.True(BattleHost.RunToEnd(600f));
+        Assert.Equal(Enumerable.Range(101, 10).Select(v => "-" + v), Shown().Where(t => t.StartsWith("-")));
+    }
+
+    [Fact]
     public void TheStoryReplyEndsWithItsCg()
     {
         Start(reply("story.lua"));

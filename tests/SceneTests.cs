@@ -137,12 +137,17 @@ public class SceneTests
     }
 
     [Fact]
-    public void AnAlliedEntryWithNobodyToMoveBeginsTheRound()
+    public void TheNormalAlliedEntryBringsInTheLateUnitsOrBeginsTheRoundWithNobodyToMove()
     {
-        BattleControl battle = Start(Reply("", oneRecord));
-        battle.doAlliesFighterEnter(true, "", "");
-        Assert.True(Run(() => Shown().Contains("-300"), 2f));
-        Assert.NotEqual(U(1).standPosition, U(1)._transform.position);
+        BattleControl battle = Start(Reply("story = { { time = 5, allies = true } }", Duel + ", " + Unit(2, 1, "Tank", 1000, "enterTime = 1") + "|" + Once(1, 11, Hit(11, 1, 700, 300))));
+        Assert.False(U(2).unitModel.gameObject.activeSelf);
+        Assert.True(Run(() => battle.mainCamera.GetComponent<CameraMove>().model == CameraMove.Model.tankEnter));
+        Assert.True(U(2).unitModel.gameObject.activeSelf);
+        Assert.Equal(Unit.UnitState.move, U(2).state);
+        Assert.True(Run(() => Shown().Contains("-300")));
+        Assert.Equal(U(2).standPosition, U(2)._transform.position);
+        Start(Reply("story = { { time = 5, allies = true } }", oneRecord));
+        Assert.True(Run(() => Shown().Contains("-300")));
     }
 
     [Fact]

@@ -106,6 +106,9 @@ function FightModule.storyRefresh(time)
   elseif entry.enter then
     storyNo = storyNo + 1
     b:doFighterEnter(false, entry.enter, entry.camera or 0)
+  elseif entry.allies == true then
+    storyNo = storyNo + 1
+    b:doAlliesFighterEnter(true, "", "")
   elseif entry.allies then
     storyNo = storyNo + 1
     b:doAlliesFighterEnter(false, entry.allies, entry.paths or "")

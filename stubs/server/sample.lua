@@ -1,17 +1,19 @@
 -- Stands in for the game's server: a battle reply as the server sends it. Two stages; every unit
 -- type; crit, dodge, heal, buffs added and removed, damage over time, a skill banner, a super skill
 -- with assists and cut-in, a death, a revive (otherList effectType 18), and a dead attacker passed over.
+-- Story entries: { time, allies = 'ids' } brings in the listed allies (tanks and copters together);
+-- { time, allies = true } brings in every unit with enterTime 1.
 return {
   scene = 'desert',
   beginFightIndex = 1,
-  story = { { time = 5, allies = '7' } },
+  story = { { time = 5, allies = '5,7' } },
   stages = {
     { units = {
       { id = 1, type = 1, prefab = 'Model/Tank', name = 'Tiger', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 0, flag = 1, color = 1, dmg_factor = { 150 } },
       { id = 2, type = 2, prefab = 'Model/Artillery', name = 'Howitzer', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 0, flag = 1, color = 1 },
       { id = 3, type = 3, prefab = 'Model/RockCar', name = 'Katyusha', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 0, flag = 1, color = 1 },
       { id = 4, type = 4, prefab = 'Model/ArmoredCar', name = 'Scout', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 0, flag = 1, color = 1 },
-      { id = 5, type = 8, prefab = 'Model/RockCar', name = 'Fantan', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 0, flag = 1, color = 1 },
+      { id = 5, type = 8, prefab = 'Model/RockCar', name = 'Fantan', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 1, flag = 1, color = 1 },
       { id = 7, type = 5, prefab = 'Model/Copter', name = 'Hornet', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 0, flag = 1, color = 1 },
       { id = 11, type = 6, prefab = 'Model/Tank', name = 'Long Tom', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 0, flag = 0, color = 2 },
       { id = 12, type = 7, prefab = 'Model/NoRig', name = 'Bunker', maxHp = 1000, hp = 1000, energy = 20, initenergy = 20, enterTime = 0, flag = 0, color = 2 },
@@ -29,7 +31,7 @@ return {
         [[{"attackId":14,"beforeAttackHp":700,"hp":700,"beforeAttackAnger":20,"anger":40,"isAlive":true,"nextAttackId":5,"hitList":[{"targetId":4,"attackId":14,"hp":900,"anger":30,"value":100,"effectType":1}]}]],
         [[{"attackId":5,"beforeAttackHp":1000,"hp":1000,"beforeAttackAnger":20,"anger":40,"isAlive":true,"nextAttackId":7,"hitList":[{"targetId":14,"attackId":5,"hp":0,"anger":30,"value":700,"effectType":1}]}]],
         [[{"attackId":7,"beforeAttackHp":1000,"hp":1000,"beforeAttackAnger":20,"anger":40,"isAlive":true,"nextAttackId":11,"hitList":[{"targetId":13,"attackId":7,"hp":500,"anger":30,"value":150,"effectType":1}]}]],
-        [[{"attackId":11,"beforeAttackHp":400,"hp":400,"beforeAttackAnger":20,"anger":40,"isAlive":true,"nextAttackId":13,"hitList":[{"targetId":5,"attackId":11,"hp":900,"anger":30,"value":100,"effectType":1}],"otherList":[{"targetId":14,"effectType":18}]}]],
+        [[{"attackId":11,"beforeAttackHp":400,"hp":400,"beforeAttackAnger":20,"anger":40,"isAlive":true,"nextAttackId":13,"hitList":[{"targetId":5,"attackId":11,"hp":900,"anger":30,"value":100,"effectType":1}],"otherList":[{"targetId":14,"effectType":18,"hp":1000}]}]],
       }, {
         [[{"attackId":13,"beforeAttackHp":500,"hp":500,"beforeAttackAnger":20,"anger":40,"isAlive":true,"nextAttackId":1,"hitList":[{"targetId":1,"attackId":13,"hp":500,"anger":30,"value":50,"effectType":1}],"removeList":[{"type":7}]}]],
         [[{"attackId":1,"beforeAttackHp":500,"hp":500,"beforeAttackAnger":20,"anger":40,"isAlive":true,"nextAttackId":11,"hitList":[{"targetId":11,"attackId":1,"hp":0,"anger":30,"value":400,"effectType":1}]}]],

@@ -97,11 +97,22 @@ public class AttackTurnTests
     }
 
     [Fact]
-    public void TotalDamageShowsInThousands()
+    public void TheTotalDamageShowsInThousandsAndStaysBattleControlsOwn()
     {
         start(Once(1, 11, Hit(11, 1, 0, 1250000) + "," + Hit(12, 1, 0, 1250000)));
         Assert.True(Until("Total DMG 2500k"));
         Assert.Equal(2, Shown().Count(t => t == "-1250K"));
+        start(Once(1, 11, Hit(11, 1, 900, 101) + "," + Hit(12, 1, 900, 102)), Once(11, 2, Hit(1, 11, 900, 103)), Once(2, 11, Hit(11, 2, 800, 104) + "," + Hit(12, 2, 800, 105)));
+        Assert.True(Until("Total DMG 203"));
+        Assert.True(Until("Total DMG 209"));
+        NodeFightDamageNum[] numbers = GameObject.Find("UIRoot2D/UIPool").GetComponentsInChildren<NodeFightDamageNum>();
+        Assert.Equal(new[] { "-104", "-105", "Total DMG 209" }, numbers.Select(n => n.transform.Find("Label").GetComponent<UILabel>().text).Where(t => t != "-103").OrderBy(t => t));
+        Transform total = numbers.Single(n => n._text == "Total DMG 209").transform;
+        Assert.Equal(new Vector3(-450, 250, 0), total.localPosition);
+        Assert.True(Run(() => !total.gameObject.activeSelf, 2f));
+        Assert.NotSame(total, Battle.UIPool.getInstance().getBattleNumber(Battle.UIPool.Type.total));
+        BattleControl.GetInstance().removeTotalDamage();
+        Assert.Same(total, Battle.UIPool.getInstance().getBattleNumber(Battle.UIPool.Type.total));
     }
 
     [Fact]

@@ -17,8 +17,15 @@ namespace Battle
             mulDmg,
         }
 
+        /// <summary>
+        /// The total has a prefab of its own, so it is never a number that another holder handed back.
+        /// </summary>
         public Transform getBattleNumber(Type type)
         {
+            if (type == Type.total)
+            {
+                return spawn("UIPrefab/SceneBattle/FightNum/TotalPrefab");
+            }
             return spawn(type == Type.cutinskill ? "UIPrefab/SceneBattle/CutInSkill" : "UIPrefab/SceneBattle/FightNum/NumberPrefab");
         }
 

@@ -31,6 +31,16 @@ public class NodeFightDamageNum : MonoBehaviour
     void Update()
     {
         time += Time.deltaTime;
+        // A number over no target, such as BattleControl's total, stays where it was put and only
+        // hides after its time: its holder hands it back to the pool.
+        if (_targetTransform == null)
+        {
+            if (time >= showTime)
+            {
+                gameObject.SetActive(false);
+            }
+            return;
+        }
         transform.position = transform.position + Vector3.up * riseSpeed * Time.deltaTime;
         if (time >= showTime && Battle.UIPool.getInstance() != null)
         {

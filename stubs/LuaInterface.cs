@@ -4,7 +4,6 @@
 // A C# function raises its Lua error by throwing LuaException; the dispatcher hands it to a Lua
 // wrapper that calls error(), so no Lua error unwinds through managed frames.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -525,8 +524,6 @@ end", "LuaScriptMgr"));
 
         public static void Push(IntPtr L, int n) { Lua.FromIntPtr(L).PushInteger(n); }
         public static void Push(IntPtr L, long n) { Lua.FromIntPtr(L).PushInteger(n); }
-        public static void Push(IntPtr L, float n) { Lua.FromIntPtr(L).PushNumber(n); }
-        public static void Push(IntPtr L, double n) { Lua.FromIntPtr(L).PushNumber(n); }
         public static void Push(IntPtr L, bool b) { Lua.FromIntPtr(L).PushBoolean(b); }
         public static void Push(IntPtr L, Type t) { PushObject(L, t); }
 
@@ -558,7 +555,7 @@ end", "LuaScriptMgr"));
             {
                 lua.PushString((string)o);
             }
-            else if (o is Enum || o is int || o is long || o is short || o is byte || o is uint)
+            else if (o is Enum || o is int || o is long)
             {
                 lua.PushInteger(Convert.ToInt64(o));
             }
@@ -572,7 +569,7 @@ end", "LuaScriptMgr"));
             }
         }
 
-        /// <summary>The value at index as C#: numbers as double, tables as object[].</summary>
+        /// <summary>The value at index as C#: numbers as double.</summary>
         public static object GetVarObject(IntPtr L, int index)
         {
             Lua lua = Lua.FromIntPtr(L);
@@ -581,7 +578,6 @@ end", "LuaScriptMgr"));
                 case LuaType.Boolean: return lua.ToBoolean(index);
                 case LuaType.Number: return lua.ToNumber(index);
                 case LuaType.String: return lua.ToString(index, false);
-                case LuaType.Table: return toArray(L, index, typeof(object[]));
                 case LuaType.UserData: return GetLuaObject(L, index);
             }
             return null;
@@ -619,11 +615,6 @@ end", "LuaScriptMgr"));
         {
             Lua lua = Lua.FromIntPtr(L);
             Type type = isStatic ? (Type)target : target.GetType();
-            if (!isStatic && lua.IsInteger(2) && target is IList)
-            {
-                Push(L, ((IList)target)[(int)lua.ToInteger(2)]);
-                return 1;
-            }
             string name = GetString(L, 2);
             BindingFlags flags = BindingFlags.Public | BindingFlags.FlattenHierarchy | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
             FieldInfo field = type.GetField(name, flags);
@@ -747,11 +738,7 @@ end", "LuaScriptMgr"));
                 case LuaType.Nil:
                     return !type.IsValueType || Nullable.GetUnderlyingType(type) != null ? 1 : -1;
                 case LuaType.Number:
-                    if (type == typeof(float) || type == typeof(double))
-                    {
-                        return lua.IsInteger(index) ? 2 : 3;
-                    }
-                    return type.IsPrimitive && type != typeof(bool) && type != typeof(char) || type.IsEnum ? (lua.IsInteger(index) ? 3 : 2) : (isObject ? 1 : -1);
+                    return type.IsPrimitive && type != typeof(bool) && type != typeof(char) || type.IsEnum ? 2 : (isObject ? 1 : -1);
                 case LuaType.String:
                     return type == typeof(string) ? 2 : (isObject ? 1 : -1);
                 case LuaType.Boolean:
@@ -781,9 +768,6 @@ end", "LuaScriptMgr"));
                         case TypeCode.Int32: return (int)d;
                         case TypeCode.Int64: return (long)d;
                         case TypeCode.Single: return (float)d;
-                        case TypeCode.Int16: return (short)d;
-                        case TypeCode.Byte: return (byte)d;
-                        case TypeCode.UInt32: return (uint)d;
                     }
                     return d;
                 case LuaType.Table:

@@ -31,8 +31,7 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public int clears;
-        public void Clear() { clears++; }
+        public void Clear() { }
     }
 
     public class ParticleSystem : Component

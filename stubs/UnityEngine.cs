@@ -28,8 +28,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
         public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (!a && !b); }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public override bool Equals(object o) { return ReferenceEquals(this, o); }
-        public override int GetHashCode() { return base.GetHashCode(); }
 
         public static void Destroy(Object obj)
         {
@@ -129,7 +127,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() where T : class { return components.OfType<T>().FirstOrDefault(); }
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
         public T[] GetComponentsInChildren<T>() where T : class
         {

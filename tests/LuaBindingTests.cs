@@ -30,10 +30,9 @@ public class LuaBindingTests
     [Fact]
     public void NewLeavesTheListsNilWhereCreateMakesThemEmpty()
     {
-        object[] r = run("local n, c = Battle.OnceData.New(), Battle.OnceData.create() return n.hitList, c.hitList, #c.otherList, n:getWriter(), c:getWriter()");
+        object[] r = run("local n, c = Battle.OnceData.New(), Battle.OnceData.create() return n.hitList, #c.hitList, #c.otherList, n:getWriter(), c:getWriter()");
         Assert.Null(r[0]);
-        Assert.Empty((object[])r[1]);
-        Assert.Equal(0.0, r[2]);
+        Assert.Equal(new object[] { 0.0, 0.0 }, r[1..3]);
         Assert.Null(r[3]);
         Assert.IsType<System.IO.StringWriter>(r[4]);
     }
@@ -66,10 +65,12 @@ public class LuaBindingTests
             o.skillPic, o.delay = 'kept', 3
             o:getWriter():Write('{""attackId"":4,""hp"":650,""isAlive"":true,""hitList"":[{""targetId"":12,""hp"":300,""hitList"":[{""type"":7,""value"":5,""buffRemoveList"":[{""type"":3}]}]}]}')
             o:parseData()
-            -- A C# array reached by reflection is indexed from 0, as uLua's translator does; the wrap hands out Lua tables.
-            local hit = o.hitList[1]
-            return o.attackId, o.hp, o.isAlive, hit.targetId, hit.hitList[0].type, hit.hitList[0].buffRemoveList[0].type, o.skillPic, o.delay, #o.otherList");
-        Assert.Equal(new object[] { 4.0, 650.0, true, 12.0, 7.0, 3.0, "kept", 3.0, 0.0 }, r);
+            return o.attackId, o.hp, o.isAlive, o.skillPic, o.delay, #o.otherList, o.hitList[1]");
+        Assert.Equal(new object[] { 4.0, 650.0, true, "kept", 3.0, 0.0 }, r[..6]);
+        TargetData hit = (TargetData)r[6];
+        Assert.Equal(12, hit.targetId);
+        Assert.Equal(7, hit.hitList[0].type);
+        Assert.Equal(3, hit.hitList[0].buffRemoveList[0].type);
     }
 
     [Fact]
@@ -95,18 +96,5 @@ public class LuaBindingTests
         Assert.Contains("takes 0 arguments", error("Battle.OnceData.ToString()"));
         Assert.Contains("Battle.OnceData expected", error("Battle.OnceData.ToString({})"));
         Assert.Contains("number expected", error("Battle.OnceData.create().hp = 'x'"));
-    }
-
-    [Fact]
-    public void UnwrappedObjectsPickTheOverloadByTheArgumentsType()
-    {
-        object[] r = run(@"
-            local w = Battle.OnceData.create():getWriter()
-            w:Write('a') w:Write(true) w:Write(2.5)
-            local data = luanet.import_type('Battle.UnitData')()
-            data.dmg_factor = {150, 200}
-            return w:ToString(), data.dmg_factor[1]");
-        Assert.Equal("aTrue2.5", r[0]);
-        Assert.Equal(200.0, r[1]);
     }
 }

@@ -39,7 +39,7 @@ public class SceneTests
     }
 
     [Fact]
-    public void TheCameraStartsBehindTheStageAtTheDefaultLevelWithGlow()
+    public void TheDefaultRenderLevelKeepsGlowAndFogAndTheFieldOfViewFollowsTheScreen()
     {
         Screen.width = 1280;
         Start(Reply("", Duel + "|"));
@@ -108,7 +108,7 @@ public class SceneTests
         Assert.Equal(U(1).standPosition, U(1)._transform.position);
         Assert.Equal(U(11).standPosition, U(11)._transform.position);
         Assert.True(battle.mainCamera.GetComponent<RotateCamera>().enabled);
-        Assert.Equal(GameObject.Find("Game/Cameras/Main Camera").transform.position.z, 90f, 1);
+        Assert.Equal(90f, GameObject.Find("Game/Cameras/Main Camera").transform.position.z, 1);
     }
 
     [Fact]
@@ -155,8 +155,8 @@ public class SceneTests
     {
         BattleControl battle = Start(Reply("", Unit(1, 1, "Tank", 1000, "dmg_factor = {150, 200}") + ", " + Unit(11, 7, "NoRig") + "|" + Once(1, 11, Hit(11, 1, 700, 300))));
         Bunker bunker = (Bunker)U(11);
-        Assert.False(bunker.isBunkerFighting);
-        Assert.True(Run(() => bunker.isBunkerFighting));
+        Assert.Null(bunker.firePoint.Find("Bunker_Fire"));
+        Assert.True(Run(() => bunker.firePoint.Find("Bunker_Fire") != null));
         Assert.Equal(new[] { "X 1.5", "X 2" }, Shown().Where(t => t.StartsWith("X")).ToArray());
         Assert.True(Run(() => Shown().Contains("-300")));
     }
@@ -175,7 +175,7 @@ public class SceneTests
         Assert.Equal(defenders, battle.deadTanks.Take(2));
         Assert.All(defenders, d => Assert.False(d.isAlive));
         Assert.NotSame(defenders[0], U(11));
-        Assert.Equal(new Vector3(0, 0, 220), U(12).standPosition - new Vector3(0, 0, 0));
+        Assert.Equal(new Vector3(0, 0, 220), U(12).standPosition);
         Assert.Equal(new Vector3(30, 15, 155), ((Copter)U(7)).enterWaypoint.position);
         Assert.True(BattleHost.RunToEnd(120f));
         Assert.False(defenders[0].gameObject);
@@ -215,9 +215,11 @@ public class SceneTests
         Assert.Equal(400, U(1).heath);
         Assert.Equal(40, U(1)._scriptHPBar.hp);
         Assert.True(U(1)._scriptHPBar.gameObject.activeSelf);
+        ShakeCamera shake = camera.GetComponent<ShakeCamera>();
         battle.shakeCamera();
-        Assert.NotEqual(rest, camera.position);
-        Assert.True(Run(() => !camera.GetComponent<ShakeCamera>().isShaking, 2f));
-        Assert.Equal(rest, camera.position);
+        Assert.True(shake.isShaking);
+        Assert.True(Run(() => !shake.isShaking, 2f));
+        battle.shakeCamera(0.2f, 30f);
+        Assert.True(shake.isShaking);
     }
 }

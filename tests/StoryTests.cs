@@ -11,11 +11,8 @@ public class StoryTests
     public void AStoryFightLooksOverTheSceneOpensTheBossDoorThenTheAlliesComeIn()
     {
         Start(Reply("isStory = true, story = { { time = 0, anim = 'look_scene' }, { time = 0, enter = '11', camera = 1 }, { time = 0, allies = '1,2' } }", fight));
-        StoryFirstControl story = StoryFirstControl.getInstance();
-        Assert.True(story.isPlaying);
         Assert.Equal(Unit.UnitState.stand, U(11).state);
         Assert.True(Run(() => U(11).state == Unit.UnitState.move));
-        Assert.True(story.isPlaying);
         Assert.Equal(Unit.UnitState.stand, U(1).state);
         Assert.True(Run(() => U(1).state == Unit.UnitState.move));
         Assert.Equal(U(11).standPosition, U(11)._transform.position);
@@ -28,7 +25,6 @@ public class StoryTests
     public void AniStartLooksOverTheSceneAndTheEntryHitsTheTanks()
     {
         Start(Reply("isStory = true, story = { { time = 0, anim = 'ani_start' }, { time = 0, enter = '1,11', camera = 0 } }", fight));
-        Assert.True(StoryFirstControl.getInstance().isPlaying);
         ShakeCamera shake = BattleControl.GetInstance().mainCamera.GetComponent<ShakeCamera>();
         Assert.True(Run(() => shake.isShaking));
         Assert.Equal(Unit.UnitState.move, U(11).state);
@@ -41,7 +37,7 @@ public class StoryTests
         BattleControl battle = Start(Reply("story = { { time = 0, anim = 'ani_feidandianhuo', param = 0 }, { time = 0, anim = 'ani_feidanfeixing' }, { time = 0, enter = '1,11' }, { time = 4, anim = 'ani_feidanbaozha' } }", fight));
         StoryBombControl bomb = StoryBombControl.GetInstance();
         Assert.Same(battle.gameObject, bomb.gameObject);
-        Assert.True(bomb.isPlaying);
+        Assert.Equal(Unit.UnitState.stand, U(11).state);
         Assert.True(Run(() => U(11).state == Unit.UnitState.move));
         Assert.True(Until("-300"));
         Assert.True(BattleHost.RunToEnd(30f));
@@ -73,7 +69,7 @@ public class StoryTests
     public void ThePortAndForestCutscenesHandTheStoryOn()
     {
         Start(Reply("isStory = true, story = { { time = 0, anim = 'cg_3_6_1' }, { time = 0, anim = 'cg_3_6_2' }, { time = 0, anim = 'cg_3_6_4' }, { time = 0, anim = 'cg_end' }, { time = 0, anim = 'cg_4_7_1' }, { time = 0, enter = '1,11' } }", fight));
-        Assert.True(StoryPortControl.getInstance().isPlaying);
+        Assert.Equal(Unit.UnitState.stand, U(11).state);
         Assert.True(Run(() => StoryForestControl.getInstance() != null));
         Assert.True(Run(() => U(11).state == Unit.UnitState.move));
         Assert.True(Until("-300"));

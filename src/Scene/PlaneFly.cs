@@ -1,12 +1,8 @@
 using UnityEngine;
 
-/// <summary>Planes crossing the sky: flies its object forward while it is shown.</summary>
+/// <summary>
+/// The planes of the sky (Game/Sky): BattleControl takes this component and hides the sky at its start.
+/// </summary>
 public class PlaneFly : MonoBehaviour
 {
-    public float speed = 20f;
-
-    void Update()
-    {
-        transform.position = transform.position + transform.forward * speed * Time.deltaTime;
-    }
 }

@@ -1,6 +1,9 @@
 using UnityEngine;
 
-/// <summary>The camera at rest between entries: it keeps to its follow target and switches between a near and a far view.</summary>
+/// <summary>
+/// The camera at rest between entries: BattleControl sets its follow target, and it switches between
+/// a near and a far view.
+/// </summary>
 public class RotateCamera : MonoBehaviour
 {
     public bool isCanUpRotate = true;

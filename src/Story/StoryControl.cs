@@ -5,12 +5,10 @@ using UnityEngine;
 public class StoryControl : MonoBehaviour
 {
     protected GameObject _camera;
-    public bool isPlaying { get; private set; }
 
     /// <summary>Moves the camera through the points (if any) over seconds, then runs onEnd.</summary>
     protected IEnumerator cutscene(float seconds, Vector3[] path, Unit.CallBack onEnd)
     {
-        isPlaying = true;
         for (float t = 0f; t < seconds; t += Time.deltaTime)
         {
             if (path != null && path.Length > 0)
@@ -23,7 +21,6 @@ public class StoryControl : MonoBehaviour
             }
             yield return null;
         }
-        isPlaying = false;
         onEnd();
     }
 

@@ -10,11 +10,6 @@ public class Bunker : FightUnit
         get { return BombPath.line; }
     }
 
-    public bool isBunkerFighting
-    {
-        get { return fightEffect != null; }
-    }
-
     public void beginBunkerFight()
     {
         if (isAlive && fightEffect == null)

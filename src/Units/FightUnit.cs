@@ -24,7 +24,6 @@ public abstract class FightUnit : Unit
         anim = unitModel.GetComponent<Animation>();
         BloodPoint = unitModel.Find("Root/BloodPoint") ?? _transform;
         hitPoint = unitModel.Find("Root/HitPoint");
-        rootPoint = unitModel.Find("Root") ?? _transform;
         foreach (string path in firePointPaths)
         {
             firePoint = firePoint ?? unitModel.Find(path);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using LuaInterface;
 using PathologicalGames;
 using UnityEngine;
@@ -15,19 +14,25 @@ public static class BattleHost
 {
     public const float frameTime = 1f / 30f;
 
-    /// <summary>Every unit the fight loaded, by id (the latest of an id).</summary>
+    /// <summary>
+    /// Every unit the fight loaded, by id (the latest of an id).
+    /// </summary>
     public static readonly Dictionary<int, Unit> units = new Dictionary<int, Unit>();
 
     private static GameObject add(string path, params Type[] components)
     {
         string[] names = path.Split('/');
-        GameObject node = GameObject.Find(names[0]) ?? new GameObject(names[0]);
-        foreach (string name in names.Skip(1))
+        GameObject node = GameObject.Find(names[0]);
+        if (node == null)
         {
-            Transform child = node.transform.Find(name);
+            node = new GameObject(names[0]);
+        }
+        for (int i = 1; i < names.Length; i++)
+        {
+            Transform child = node.transform.Find(names[i]);
             if (child == null)
             {
-                child = new GameObject(name).transform;
+                child = new GameObject(names[i]).transform;
                 child.parent = node.transform;
             }
             node = child.gameObject;
@@ -39,7 +44,10 @@ public static class BattleHost
         return node;
     }
 
-    /// <summary>Loads the reply's scene and its objects, starts Lua, hands the reply on and starts the battle.</summary>
+    /// <summary>
+    /// Loads the reply's scene and its objects, starts Lua, hands the reply on and starts the
+    /// battle.
+    /// </summary>
     /// <param name="reply">A Lua expression giving the reply, such as dofile([[stubs/server/sample.lua]]).</param>
     public static BattleControl Start(string reply, Action<GameControl> configure = null)
     {
@@ -68,7 +76,9 @@ public static class BattleHost
         return battle;
     }
 
-    /// <summary>One frame of the player loop.</summary>
+    /// <summary>
+    /// One frame of the player loop.
+    /// </summary>
     public static void Step()
     {
         EngineLoop.Step(frameTime);
@@ -82,7 +92,9 @@ public static class BattleHost
         }
     }
 
-    /// <summary>Steps until the condition holds; false when maxSeconds of simulated time pass first.</summary>
+    /// <summary>
+    /// Steps until the condition holds; false when maxSeconds of simulated time pass first.
+    /// </summary>
     public static bool RunUntil(Func<bool> done, float maxSeconds)
     {
         for (float t = 0f; t < maxSeconds; t += frameTime)
@@ -96,9 +108,16 @@ public static class BattleHost
         return done();
     }
 
-    /// <summary>Steps until the fight has cleared; false when maxSeconds of simulated time pass first.</summary>
+    /// <summary>
+    /// Steps until the fight has cleared; false when maxSeconds of simulated time pass first.
+    /// </summary>
     public static bool RunToEnd(float maxSeconds)
     {
-        return RunUntil(() => BattleControl.GetInstance() == null, maxSeconds);
+        return RunUntil(new Func<bool>(fightHasCleared), maxSeconds);
+    }
+
+    private static bool fightHasCleared()
+    {
+        return BattleControl.GetInstance() == null;
     }
 }

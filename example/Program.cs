@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 
-/// <summary>Plays the battle of a server reply to its end and prints each unit's end state.</summary>
+/// <summary>
+/// Plays the battle of a server reply to its end and prints each unit's end state.
+/// </summary>
 public static class Program
 {
     public static int Main(string[] args)
@@ -19,8 +21,11 @@ public static class Program
             return 1;
         }
         Console.WriteLine("The fight has ended.");
-        foreach (Unit unit in BattleHost.units.Values.OrderBy(u => u.id))
+        List<int> ids = new List<int>(BattleHost.units.Keys);
+        ids.Sort();
+        foreach (int id in ids)
         {
+            Unit unit = BattleHost.units[id];
             Console.WriteLine("unit {0,2} {1,-10} hp {2,6}/{3,-6} {4}", unit.id, unit.type, unit.heath, unit.maxHp, unit.isAlive ? "alive" : "dead");
         }
         return 0;

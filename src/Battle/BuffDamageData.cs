@@ -1,6 +1,8 @@
 namespace Battle
 {
-    /// <summary>Damage or repair over time taken before an attack.</summary>
+    /// <summary>
+    /// Damage or repair over time taken before an attack.
+    /// </summary>
     public class BuffDamageData
     {
         public int type;

@@ -1,6 +1,8 @@
 namespace Battle
 {
-    /// <summary>A buff that ends.</summary>
+    /// <summary>
+    /// A buff that ends.
+    /// </summary>
     public class BuffRemoveInfo
     {
         public int type;

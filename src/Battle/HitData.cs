@@ -1,6 +1,8 @@
 namespace Battle
 {
-    /// <summary>One effect on a target: a buff added (type, value) and the buffs it removes.</summary>
+    /// <summary>
+    /// One effect on a target: a buff added (type, value) and the buffs it removes.
+    /// </summary>
     public class HitData
     {
         public int type;

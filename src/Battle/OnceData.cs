@@ -3,7 +3,9 @@ using Newtonsoft.Json;
 
 namespace Battle
 {
-    /// <summary>One attack turn of the server's record, built by the Lua fight module.</summary>
+    /// <summary>
+    /// One attack turn of the server's record, built by the Lua fight module.
+    /// </summary>
     public class OnceData
     {
         public int attackId;
@@ -29,7 +31,9 @@ namespace Battle
 
         private StringWriter writer;
 
-        /// <summary>Every list empty and a fresh writer for the record.</summary>
+        /// <summary>
+        /// Every list empty and a fresh writer for the record.
+        /// </summary>
         public static OnceData create()
         {
             OnceData once = new OnceData();
@@ -46,7 +50,10 @@ namespace Battle
             return writer;
         }
 
-        /// <summary>Reads the JSON record written to the writer into this object; fields it leaves out keep their values.</summary>
+        /// <summary>
+        /// Reads the JSON record written to the writer into this object; fields it leaves out keep
+        /// their values.
+        /// </summary>
         public void parseData()
         {
             JsonConvert.PopulateObject(writer.ToString(), this);

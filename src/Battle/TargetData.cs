@@ -1,6 +1,8 @@
 namespace Battle
 {
-    /// <summary>What one attack does to one target.</summary>
+    /// <summary>
+    /// What one attack does to one target.
+    /// </summary>
     public class TargetData
     {
         public int targetId;

@@ -2,7 +2,9 @@ using UnityEngine;
 
 namespace Battle
 {
-    /// <summary>The pool of the battle numbers, lods and cut-ins (UIRoot2D/UIPool).</summary>
+    /// <summary>
+    /// The pool of the battle numbers, lods and cut-ins (UIRoot2D/UIPool).
+    /// </summary>
     public class UIPool : ScenePool<UIPool>
     {
         public enum Type
@@ -29,7 +31,9 @@ namespace Battle
             return spawn(type == Type.cutinskill ? "UIPrefab/SceneBattle/CutInSkill" : "UIPrefab/SceneBattle/FightNum/NumberPrefab");
         }
 
-        /// <summary>The lod of that id, null where there is none.</summary>
+        /// <summary>
+        /// The lod of that id, null where there is none.
+        /// </summary>
         public Transform getLod(int id)
         {
             return spawn("UIPrefab/SceneBattle/Lod/" + id);

@@ -1,6 +1,8 @@
 namespace Battle
 {
-    /// <summary>A unit as the server's reply describes it.</summary>
+    /// <summary>
+    /// A unit as the server's reply describes it.
+    /// </summary>
     public class UnitData
     {
         public int id;

@@ -4,7 +4,9 @@ namespace Race
 {
     public static class XTool
     {
-        /// <summary>The UI position, under the UI root, of a world point seen by the main camera.</summary>
+        /// <summary>
+        /// The UI position, under the UI root, of a world point seen by the main camera.
+        /// </summary>
         public static Vector3 getScreenPosFromWorld(UIRoot root, Camera uiCamera, Camera mainCamera, Transform target)
         {
             Vector3 screen = mainCamera.WorldToScreenPoint(target.position);

@@ -1,7 +1,9 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>Plays the pooled bomb sounds (on Game/AudioPool).</summary>
+/// <summary>
+/// Plays the pooled bomb sounds (on Game/AudioPool).
+/// </summary>
 public class BombAudioManager : ScenePool<BombAudioManager>
 {
     public void playBomb(Vector3 position)

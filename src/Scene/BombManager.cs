@@ -2,7 +2,9 @@ using Battle;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Flies pooled bombs along a bomb path over time and calls back on each landing (Game/BombPool).</summary>
+/// <summary>
+/// Flies pooled bombs along a bomb path over time and calls back on each landing (Game/BombPool).
+/// </summary>
 public class BombManager : ScenePool<BombManager>
 {
     public static float bombSpeed = 40f;
@@ -18,9 +20,42 @@ public class BombManager : ScenePool<BombManager>
         public Unit.CallBack onLand;
     }
 
+    /// <summary>
+    /// The bombs of one once: how many are still to land, and what runs after the last.
+    /// </summary>
+    private class Volley
+    {
+        public int left;
+        public Unit.CallBack onDone;
+    }
+
+    /// <summary>
+    /// One bomb of a volley: its landing hits its target as piece index of total.
+    /// </summary>
+    private class Landing
+    {
+        public Unit unit;
+        public TargetData target;
+        public int index;
+        public int total;
+        public Volley volley;
+
+        public void onLand()
+        {
+            unit.hit(target, index, total);
+            volley.left--;
+            if (volley.left == 0)
+            {
+                volley.onDone();
+            }
+        }
+    }
+
     private readonly List<Flight> flights = new List<Flight>();
 
-    /// <summary>A bomb from a point to a target along path; onLand runs when it lands.</summary>
+    /// <summary>
+    /// A bomb from a point to a target along path; onLand runs when it lands.
+    /// </summary>
     public void fire(Vector3 from, Transform to, Unit.BombPath path, Unit.CallBack onLand)
     {
         Flight flight = new Flight();
@@ -34,25 +69,27 @@ public class BombManager : ScenePool<BombManager>
         flights.Add(flight);
     }
 
-    /// <summary>One bomb of pieces per target of the once, each landing hitting its target; onDone after the last.</summary>
+    /// <summary>
+    /// One bomb of pieces per target of the once, each landing hitting its target; onDone after the
+    /// last.
+    /// </summary>
     public void fireOnce(Vector3 from, OnceData once, Unit.BombPath path, int pieces, Unit.CallBack onDone)
     {
-        int left = once.hitList.Length * pieces;
+        Volley volley = new Volley();
+        volley.left = once.hitList.Length * pieces;
+        volley.onDone = onDone;
         foreach (TargetData target in once.hitList)
         {
             Unit unit = BattleControl.GetInstance().getUnitById(target.targetId);
             for (int i = 0; i < pieces; i++)
             {
-                int index = i;
-                fire(from + Vector3.up * i, unit.skillHitPoint, path, () =>
-                {
-                    unit.hit(target, index, pieces);
-                    left--;
-                    if (left == 0)
-                    {
-                        onDone();
-                    }
-                });
+                Landing landing = new Landing();
+                landing.unit = unit;
+                landing.target = target;
+                landing.index = i;
+                landing.total = pieces;
+                landing.volley = volley;
+                fire(from + Vector3.up * i, unit.skillHitPoint, path, new Unit.CallBack(landing.onLand));
             }
         }
     }

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-/// <summary>The pool of the buff markers shown on units (Game/BuffPool).</summary>
+/// <summary>
+/// The pool of the buff markers shown on units (Game/BuffPool).
+/// </summary>
 public class BuffPool : ScenePool<BuffPool>
 {
     // Display types 1 and 2 (damage and heal) get no marker.
@@ -18,7 +20,9 @@ public class BuffPool : ScenePool<BuffPool>
         shield = 10,
     }
 
-    /// <summary>The display type of a hit type: energy changes and unknown types show as damage.</summary>
+    /// <summary>
+    /// The display type of a hit type: energy changes and unknown types show as damage.
+    /// </summary>
     public static int getShowEffectType(int hitType)
     {
         switch (hitType)

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-/// <summary>The battle camera's moves: following a unit, gliding to a pose, watching an entry.</summary>
+/// <summary>
+/// The battle camera's moves: following a unit, gliding to a pose, watching an entry.
+/// </summary>
 public class CameraMove : MonoBehaviour
 {
     public enum Model

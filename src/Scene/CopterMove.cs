@@ -1,6 +1,8 @@
 using UnityEngine;
 
-/// <summary>Flies its copter toward the target while enabled.</summary>
+/// <summary>
+/// Flies its copter toward the target while enabled.
+/// </summary>
 public class CopterMove : MonoBehaviour
 {
     public Transform target;

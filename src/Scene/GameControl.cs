@@ -1,7 +1,9 @@
 using LuaInterface;
 using UnityEngine;
 
-/// <summary>The game's settings, and the start of Lua: the script manager, the wraps, Main.lua.</summary>
+/// <summary>
+/// The game's settings, and the start of Lua: the script manager, the wraps, Main.lua.
+/// </summary>
 public class GameControl : MonoBehaviour
 {
     public enum RenderLevel

@@ -1,6 +1,8 @@
 using System;
 
-/// <summary>uLua's generated list of the wraps to bind.</summary>
+/// <summary>
+/// uLua's generated list of the wraps to bind.
+/// </summary>
 public static class LuaBinder
 {
     public static void Bind(IntPtr L)

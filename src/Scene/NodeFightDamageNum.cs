@@ -1,6 +1,9 @@
 using UnityEngine;
 
-/// <summary>A battle number: it shows its text over its target, rises, and goes back to the UI pool after its time.</summary>
+/// <summary>
+/// A battle number: it shows its text over its target, rises, and goes back to the UI pool after
+/// its time.
+/// </summary>
 public class NodeFightDamageNum : MonoBehaviour
 {
     public enum TextType

@@ -1,6 +1,9 @@
 using UnityEngine;
 
-/// <summary>A unit's bar: HP and energy, its name, flag, colour, technology and stars; it follows its target.</summary>
+/// <summary>
+/// A unit's bar: HP and energy, its name, flag, colour, technology and stars; it follows its
+/// target.
+/// </summary>
 public class NodeHpBar : MonoBehaviour
 {
     public enum Type
@@ -20,12 +23,35 @@ public class NodeHpBar : MonoBehaviour
     public int techFloor { get; private set; }
     public int starNum { get; private set; }
 
-    public void setHp(long percent) { hp = percent; }
-    public void setMp(int energy) { mp = energy; }
-    public void setName(string name) { transform.Find("Name").GetComponent<UILabel>().text = name; }
-    public void setFlag(int flag) { this.flag = flag; }
-    public void setColor(int color) { this.color = color; }
-    public void setStarNum(int starNum) { this.starNum = starNum; }
+    public void setHp(long percent)
+    {
+        hp = percent;
+    }
+
+    public void setMp(int energy)
+    {
+        mp = energy;
+    }
+
+    public void setName(string name)
+    {
+        transform.Find("Name").GetComponent<UILabel>().text = name;
+    }
+
+    public void setFlag(int flag)
+    {
+        this.flag = flag;
+    }
+
+    public void setColor(int color)
+    {
+        this.color = color;
+    }
+
+    public void setStarNum(int starNum)
+    {
+        this.starNum = starNum;
+    }
 
     public void setTechnology(int color, int floor)
     {

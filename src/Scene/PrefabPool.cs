@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Prefabs loaded once from Resources, and their instances; null where there is no such prefab.</summary>
+/// <summary>
+/// Prefabs loaded once from Resources, and their instances; null where there is no such prefab.
+/// </summary>
 public class PrefabPool : Singleton<PrefabPool>
 {
     private readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
@@ -28,7 +30,9 @@ public class PrefabPool : Singleton<PrefabPool>
         return prefab == null ? null : Object.Instantiate(prefab);
     }
 
-    /// <summary>An instance that keeps the prefab's name.</summary>
+    /// <summary>
+    /// An instance that keeps the prefab's name.
+    /// </summary>
     public GameObject GetPrefabCloneNoChange(string path)
     {
         GameObject clone = GetPrefabClone(path);

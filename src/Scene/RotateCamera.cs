@@ -17,7 +17,9 @@ public class RotateCamera : MonoBehaviour
         isFar = false;
     }
 
-    /// <summary>Toggles the far view: the camera steps back along its view, or forward again.</summary>
+    /// <summary>
+    /// Toggles the far view: the camera steps back along its view, or forward again.
+    /// </summary>
     public void switchCameraState()
     {
         isFar = !isFar;

@@ -24,7 +24,9 @@ public class ScenePool<T> : MonoBehaviour where T : ScenePool<T>
         _instance = (T)this;
     }
 
-    /// <summary>An instance of the prefab at path under the pool; null where there is no such prefab.</summary>
+    /// <summary>
+    /// An instance of the prefab at path under the pool; null where there is no such prefab.
+    /// </summary>
     protected Transform spawn(string path)
     {
         GameObject prefab = PrefabPool.GetInstance().GetPrefab(path);

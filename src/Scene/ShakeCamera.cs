@@ -1,7 +1,9 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>Shakes the camera for a while, then puts it back.</summary>
+/// <summary>
+/// Shakes the camera for a while, then puts it back.
+/// </summary>
 public class ShakeCamera : MonoBehaviour
 {
     public float amplitude = 0.3f;

@@ -1,4 +1,6 @@
-/// <summary>One shared instance of T, made on first use.</summary>
+/// <summary>
+/// One shared instance of T, made on first use.
+/// </summary>
 public class Singleton<T> where T : new()
 {
     private static T _instance;

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-/// <summary>The pool of the select, assist and tip effects (Game/EffectPool).</summary>
+/// <summary>
+/// The pool of the select, assist and tip effects (Game/EffectPool).
+/// </summary>
 public class SkillEffectPool : ScenePool<SkillEffectPool>
 {
     public enum Type

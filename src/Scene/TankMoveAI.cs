@@ -1,7 +1,9 @@
 using UnityEngine;
 using UnityStandardAssets.Utility;
 
-/// <summary>Drives its unit through the waypoints of a circuit, facing its way.</summary>
+/// <summary>
+/// Drives its unit through the waypoints of a circuit, facing its way.
+/// </summary>
 public class TankMoveAI : MonoBehaviour
 {
     public delegate void onReach();

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A track of a unit: it lays a mark each time the unit has moved one unit on.</summary>
+/// <summary>
+/// A track of a unit: it lays a mark each time the unit has moved one unit on.
+/// </summary>
 public class TankTrail : MonoBehaviour
 {
     public int trackId;

@@ -1,5 +1,10 @@
-/// <summary>One big bomb at each target.</summary>
+/// <summary>
+/// One big bomb at each target.
+/// </summary>
 public class CCDaZhaDan : SuperSkillBase
 {
-    public CCDaZhaDan() : base(Unit.BombPath.parabole, 1) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.parabole; }
+    }
 }

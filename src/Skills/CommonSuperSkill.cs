@@ -1,5 +1,10 @@
-/// <summary>One shell at each target.</summary>
+/// <summary>
+/// One shell at each target.
+/// </summary>
 public class CommonSuperSkill : SuperSkillBase
 {
-    public CommonSuperSkill() : base(Unit.BombPath.line, 1) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.line; }
+    }
 }

@@ -1,5 +1,10 @@
-/// <summary>One big missile at each target.</summary>
+/// <summary>
+/// One big missile at each target.
+/// </summary>
 public class GuanYuDaDaoDan : SuperSkillBase
 {
-    public GuanYuDaDaoDan() : base(Unit.BombPath.missle, 1) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.missle; }
+    }
 }

@@ -1,5 +1,15 @@
-/// <summary>Four quick bombs at each target.</summary>
+/// <summary>
+/// Four quick bombs at each target.
+/// </summary>
 public class LBJiSuZhaDan : SuperSkillBase
 {
-    public LBJiSuZhaDan() : base(Unit.BombPath.parabole, 4) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.parabole; }
+    }
+
+    protected override int pieces
+    {
+        get { return 4; }
+    }
 }

@@ -1,5 +1,15 @@
-/// <summary>Two missiles at each target.</summary>
+/// <summary>
+/// Two missiles at each target.
+/// </summary>
 public class LuZhiDaoDan : SuperSkillBase
 {
-    public LuZhiDaoDan() : base(Unit.BombPath.missle, 2) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.missle; }
+    }
+
+    protected override int pieces
+    {
+        get { return 2; }
+    }
 }

@@ -1,5 +1,15 @@
-/// <summary>Three small missiles at each target.</summary>
+/// <summary>
+/// Three small missiles at each target.
+/// </summary>
 public class MaChaoXiaoDaoDan : SuperSkillBase
 {
-    public MaChaoXiaoDaoDan() : base(Unit.BombPath.missle, 3) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.missle; }
+    }
+
+    protected override int pieces
+    {
+        get { return 3; }
+    }
 }

@@ -1,5 +1,10 @@
-/// <summary>One armour-piercing shell at each target.</summary>
+/// <summary>
+/// One armour-piercing shell at each target.
+/// </summary>
 public class SunJianChuanJiaDan : SuperSkillBase
 {
-    public SunJianChuanJiaDan() : base(Unit.BombPath.line, 1) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.line; }
+    }
 }

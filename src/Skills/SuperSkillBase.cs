@@ -5,33 +5,40 @@ using UnityEngine;
 /// A super skill: it fires its pieces at every target of the once along its bomb path, each
 /// landing hitting its target as piece index of total, and ends the unit's turn after the last.
 /// </summary>
-public class SuperSkillBase : MonoBehaviour
+public abstract class SuperSkillBase : MonoBehaviour
 {
-    private readonly Unit.BombPath path;
-    private readonly int pieces;
+    private Unit unit;
+    private Unit.CallBack onEnd;
 
-    protected SuperSkillBase(Unit.BombPath path, int pieces)
+    protected abstract Unit.BombPath bombPath { get; }
+
+    protected virtual int pieces
     {
-        this.path = path;
-        this.pieces = pieces;
+        get { return 1; }
     }
 
-    /// <summary>onEnd, when given, runs as the turn ends.</summary>
+    /// <summary>
+    /// onEnd, when given, runs as the turn ends.
+    /// </summary>
     public void begin(Unit unit, OnceData once, Unit.CallBack onStart = null, Unit.CallBack onEnd = null)
     {
         if (onStart != null)
         {
             onStart();
         }
+        this.unit = unit;
+        this.onEnd = onEnd;
         unit.state = Unit.UnitState.fire;
-        BombManager.getInstance().fireOnce(((FightUnit)unit).firePoint.position, once, path, pieces, () =>
+        BombManager.getInstance().fireOnce(((FightUnit)unit).firePoint.position, once, bombPath, pieces, new Unit.CallBack(this.onPiecesLanded));
+    }
+
+    private void onPiecesLanded()
+    {
+        unit.stand();
+        unit.nextOnce(0.5f);
+        if (onEnd != null)
         {
-            unit.stand();
-            unit.nextOnce(0.5f);
-            if (onEnd != null)
-            {
-                onEnd();
-            }
-        });
+            onEnd();
+        }
     }
 }

@@ -1,5 +1,15 @@
-/// <summary>Two shells at each target.</summary>
+/// <summary>
+/// Two shells at each target.
+/// </summary>
 public class TaiShiCiPaoDan : SuperSkillBase
 {
-    public TaiShiCiPaoDan() : base(Unit.BombPath.line, 2) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.line; }
+    }
+
+    protected override int pieces
+    {
+        get { return 2; }
+    }
 }

@@ -1,5 +1,15 @@
-/// <summary>Two looping fuel bombs at each target.</summary>
+/// <summary>
+/// Two looping fuel bombs at each target.
+/// </summary>
 public class ZYQiYouDian : SuperSkillBase
 {
-    public ZYQiYouDian() : base(Unit.BombPath.turnloop, 2) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.turnloop; }
+    }
+
+    protected override int pieces
+    {
+        get { return 2; }
+    }
 }

@@ -1,5 +1,15 @@
-/// <summary>A run of three bombs at each target.</summary>
+/// <summary>
+/// A run of three bombs at each target.
+/// </summary>
 public class ZhangLiaoZhaDan : SuperSkillBase
 {
-    public ZhangLiaoZhaDan() : base(Unit.BombPath.parabole, 3) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.parabole; }
+    }
+
+    protected override int pieces
+    {
+        get { return 3; }
+    }
 }

@@ -1,5 +1,15 @@
-/// <summary>Two bombs at each target.</summary>
+/// <summary>
+/// Two bombs at each target.
+/// </summary>
 public class ZhaoYunZhaDan : SuperSkillBase
 {
-    public ZhaoYunZhaDan() : base(Unit.BombPath.parabole, 2) { }
+    protected override Unit.BombPath bombPath
+    {
+        get { return Unit.BombPath.parabole; }
+    }
+
+    protected override int pieces
+    {
+        get { return 2; }
+    }
 }

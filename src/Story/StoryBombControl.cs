@@ -1,6 +1,8 @@
 using UnityEngine;
 
-/// <summary>The missile story: the launch, the flight (the view pulls back), the blast (the view closes in).</summary>
+/// <summary>
+/// The missile story: the launch, the flight (the view pulls back), the blast (the view closes in).
+/// </summary>
 public class StoryBombControl : StoryControl
 {
     private static StoryBombControl _instance;
@@ -24,19 +26,32 @@ public class StoryBombControl : StoryControl
     public void fasheHeDan(int time)
     {
         _time = time;
-        StartCoroutine(cutscene(2f, null, () => handOn(_time)));
+        StartCoroutine(cutscene(2f, null, new Unit.CallBack(this.handOnAtTime)));
     }
 
     public void scaleSmall()
     {
         _camera.transform.position = _camera.transform.position - _camera.transform.forward * 20f;
-        StartCoroutine(cutscene(2f, null, () => handOn(_time)));
+        StartCoroutine(cutscene(2f, null, new Unit.CallBack(this.handOnAtTime)));
     }
 
     public void scaleBig()
     {
         _camera.transform.position = _camera.transform.position + _camera.transform.forward * 20f;
-        StartCoroutine(cutscene(2f, null, () => handOn(4)));
+        StartCoroutine(cutscene(2f, null, new Unit.CallBack(this.handOnAfterBlast)));
+    }
+
+    private void handOnAtTime()
+    {
+        handOn(_time);
+    }
+
+    /// <summary>
+    /// The blast hands the story on at time 4, as BattleControl's own fallback does.
+    /// </summary>
+    private void handOnAfterBlast()
+    {
+        handOn(4);
     }
 
     public static void destory()

@@ -1,12 +1,16 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>What the story controls share: a cutscene of a few simulated seconds, and handing the story on.</summary>
+/// <summary>
+/// What the story controls share: a cutscene of a few simulated seconds, and handing the story on.
+/// </summary>
 public class StoryControl : MonoBehaviour
 {
     protected GameObject _camera;
 
-    /// <summary>Moves the camera through the points (if any) over seconds, then runs onEnd.</summary>
+    /// <summary>
+    /// Moves the camera through the points (if any) over seconds, then runs onEnd.
+    /// </summary>
     protected IEnumerator cutscene(float seconds, Vector3[] path, Unit.CallBack onEnd)
     {
         for (float t = 0f; t < seconds; t += Time.deltaTime)
@@ -28,5 +32,13 @@ public class StoryControl : MonoBehaviour
     {
         FightModule.GetInstance().storyNext(time);
         FightModule.GetInstance().storyRefresh(time);
+    }
+
+    /// <summary>
+    /// Hands the story on at time 0, as the cutscenes of the port and the forest do.
+    /// </summary>
+    protected static void handOnAtStart()
+    {
+        handOn(0);
     }
 }

@@ -1,8 +1,9 @@
-using System.Linq;
 using UnityEngine;
 using UnityStandardAssets.Utility;
 
-/// <summary>The first story fight: the look over the scene, the boss door, the hit on the tanks.</summary>
+/// <summary>
+/// The first story fight: the look over the scene, the boss door, the hit on the tanks.
+/// </summary>
 public class StoryFirstControl : StoryControl
 {
     public delegate void onActionEnd();
@@ -26,16 +27,26 @@ public class StoryFirstControl : StoryControl
         this.paths = paths;
     }
 
-    /// <summary>The camera runs along the middle enemy lane.</summary>
+    /// <summary>
+    /// The camera runs along the middle enemy lane.
+    /// </summary>
     public void lookScene(onActionEnd onEnd)
     {
-        StartCoroutine(cutscene(3f, paths[1].Waypoints.Select(t => t.position).ToArray(), () => onEnd()));
+        Transform[] waypoints = paths[1].Waypoints;
+        Vector3[] path = new Vector3[waypoints.Length];
+        for (int i = 0; i < waypoints.Length; i++)
+        {
+            path[i] = waypoints[i].position;
+        }
+        StartCoroutine(cutscene(3f, path, new Unit.CallBack(onEnd)));
     }
 
-    /// <summary>The boss door opens before the camera turns to the enemies.</summary>
+    /// <summary>
+    /// The boss door opens before the camera turns to the enemies.
+    /// </summary>
     public void openDoor(onActionEnd onEnd)
     {
-        StartCoroutine(cutscene(2f, null, () => onEnd()));
+        StartCoroutine(cutscene(2f, null, new Unit.CallBack(onEnd)));
     }
 
     public void hitTank()

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-/// <summary>The forest story's cutscene over the tanks.</summary>
+/// <summary>
+/// The forest story's cutscene over the tanks.
+/// </summary>
 public class StoryForestControl : StoryControl
 {
     private static StoryForestControl _instance;
@@ -24,7 +26,8 @@ public class StoryForestControl : StoryControl
 
     public void PlayCG()
     {
-        StartCoroutine(cutscene(3f, new[] { tanksRoot.transform.position + Vector3.forward * 30f, tanksRoot.transform.position }, () => handOn(0)));
+        Vector3[] path = new Vector3[] { tanksRoot.transform.position + Vector3.forward * 30f, tanksRoot.transform.position };
+        StartCoroutine(cutscene(3f, path, new Unit.CallBack(handOnAtStart)));
     }
 
     public static void destory()

@@ -1,6 +1,8 @@
 using UnityEngine;
 
-/// <summary>The port story's cutscenes.</summary>
+/// <summary>
+/// The port story's cutscenes.
+/// </summary>
 public class StoryPortControl : StoryControl
 {
     private static StoryPortControl _instance;
@@ -20,13 +22,28 @@ public class StoryPortControl : StoryControl
         _camera = camera;
     }
 
-    public void PlayCG1() { play(); }
-    public void PlayCG2() { play(); }
-    public void PlayCG4() { play(); }
-    public void PlayCG11() { play(); }
+    public void PlayCG1()
+    {
+        play();
+    }
+
+    public void PlayCG2()
+    {
+        play();
+    }
+
+    public void PlayCG4()
+    {
+        play();
+    }
+
+    public void PlayCG11()
+    {
+        play();
+    }
 
     private void play()
     {
-        StartCoroutine(cutscene(2f, null, () => handOn(0)));
+        StartCoroutine(cutscene(2f, null, new Unit.CallBack(handOnAtStart)));
     }
 }

@@ -1,4 +1,6 @@
-/// <summary>A unit whose bombs fly along the line path.</summary>
+/// <summary>
+/// A unit whose bombs fly along the line path.
+/// </summary>
 public class ArmoredCar : FightUnit
 {
     protected override BombPath bombPath

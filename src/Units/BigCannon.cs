@@ -1,4 +1,6 @@
-/// <summary>A unit whose bombs fly along the parabole path.</summary>
+/// <summary>
+/// A unit whose bombs fly along the parabole path.
+/// </summary>
 public class BigCannon : FightUnit
 {
     protected override BombPath bombPath

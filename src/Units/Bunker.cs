@@ -1,6 +1,8 @@
 using UnityEngine;
 
-/// <summary>A bunker: it does not drive, and it keeps a firing effect running between rounds.</summary>
+/// <summary>
+/// A bunker: it does not drive, and it keeps a firing effect running between rounds.
+/// </summary>
 public class Bunker : FightUnit
 {
     private GameObject fightEffect;

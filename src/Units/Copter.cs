@@ -1,7 +1,9 @@
 using System.Collections;
 using UnityEngine;
 
-/// <summary>A copter (a pet): it flies in along its plane path and makes a firing run on its turn.</summary>
+/// <summary>
+/// A copter (a pet): it flies in along its plane path and makes a firing run on its turn.
+/// </summary>
 public class Copter : FightUnit
 {
     public CopterMove tracker;
@@ -19,16 +21,31 @@ public class Copter : FightUnit
         gameObject.SetActive(true);
         setBodyVisible(true);
         _transform.position = enterWaypoint.position;
-        StartCoroutine(flyTo(standWaypoint, () =>
-        {
-            stand();
-            BattleControl.GetInstance().onEnter(this);
-        }));
+        StartCoroutine(flyTo(standWaypoint, new CallBack(this.onStandReached)));
     }
 
+    private void onStandReached()
+    {
+        stand();
+        BattleControl.GetInstance().onEnter(this);
+    }
+
+    /// <summary>
+    /// Flies to the fire waypoint, fires, flies back and ends the turn.
+    /// </summary>
     protected override void onFire()
     {
-        StartCoroutine(flyTo(fireWaypoint, () => fireBombs(() => StartCoroutine(flyTo(standWaypoint, () => nextOnce(0.5f))))));
+        StartCoroutine(flyTo(fireWaypoint, new CallBack(this.onFireWaypointReached)));
+    }
+
+    private void onFireWaypointReached()
+    {
+        fireBombs(new CallBack(this.onFireRunDone));
+    }
+
+    private void onFireRunDone()
+    {
+        StartCoroutine(flyTo(standWaypoint, new CallBack(this.endTurn)));
     }
 
     private IEnumerator flyTo(Transform waypoint, CallBack onArrive)

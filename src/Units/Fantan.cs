@@ -1,4 +1,6 @@
-/// <summary>A unit whose bombs fly along the turnloop path.</summary>
+/// <summary>
+/// A unit whose bombs fly along the turnloop path.
+/// </summary>
 public class Fantan : FightUnit
 {
     protected override BombPath bombPath

@@ -16,33 +16,55 @@ public abstract class FightUnit : Unit
     };
 
     public Transform firePoint { get; private set; }
+    private CallBack onBombsDone;
 
     protected abstract BombPath bombPath { get; }
 
     public override void onLoad()
     {
         anim = unitModel.GetComponent<Animation>();
-        BloodPoint = unitModel.Find("Root/BloodPoint") ?? _transform;
+        BloodPoint = unitModel.Find("Root/BloodPoint");
+        if (BloodPoint == null)
+        {
+            BloodPoint = _transform;
+        }
         hitPoint = unitModel.Find("Root/HitPoint");
         foreach (string path in firePointPaths)
         {
-            firePoint = firePoint ?? unitModel.Find(path);
+            if (firePoint == null)
+            {
+                firePoint = unitModel.Find(path);
+            }
         }
-        firePoint = firePoint ?? _transform;
+        if (firePoint == null)
+        {
+            firePoint = _transform;
+        }
     }
 
     protected override void onFire()
     {
-        fireBombs(() => nextOnce(0.5f));
+        fireBombs(new CallBack(this.endTurn));
+    }
+
+    /// <summary>
+    /// Hands the fight on to the next once.
+    /// </summary>
+    protected void endTurn()
+    {
+        nextOnce(0.5f);
     }
 
     protected void fireBombs(CallBack onDone)
     {
         anim.Play(anim_attack);
-        _bombManager.fireOnce(firePoint.position, _once, bombPath, 1, () =>
-        {
-            stand();
-            onDone();
-        });
+        onBombsDone = onDone;
+        _bombManager.fireOnce(firePoint.position, _once, bombPath, 1, new CallBack(this.onBombsLanded));
+    }
+
+    private void onBombsLanded()
+    {
+        stand();
+        onBombsDone();
     }
 }

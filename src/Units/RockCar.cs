@@ -1,4 +1,6 @@
-/// <summary>A unit whose bombs fly along the missle path.</summary>
+/// <summary>
+/// A unit whose bombs fly along the missle path.
+/// </summary>
 public class RockCar : FightUnit
 {
     protected override BombPath bombPath

@@ -21,28 +21,29 @@ public class BombManager : ScenePool<BombManager>
     }
 
     /// <summary>
-    /// The bombs of one once: how many are still to land, and what runs after the last.
+    /// The bombs of one once: the pieces per target, how many are still to land, and what runs
+    /// after the last.
     /// </summary>
     private class Volley
     {
+        public int pieces;
         public int left;
         public Unit.CallBack onDone;
     }
 
     /// <summary>
-    /// One bomb of a volley: its landing hits its target as piece index of total.
+    /// One bomb of a volley: its landing hits its target as piece index of the volley's pieces.
     /// </summary>
     private class Landing
     {
         public Unit unit;
         public TargetData target;
         public int index;
-        public int total;
         public Volley volley;
 
         public void onLand()
         {
-            unit.hit(target, index, total);
+            unit.hit(target, index, volley.pieces);
             volley.left--;
             if (volley.left == 0)
             {
@@ -76,6 +77,7 @@ public class BombManager : ScenePool<BombManager>
     public void fireOnce(Vector3 from, OnceData once, Unit.BombPath path, int pieces, Unit.CallBack onDone)
     {
         Volley volley = new Volley();
+        volley.pieces = pieces;
         volley.left = once.hitList.Length * pieces;
         volley.onDone = onDone;
         foreach (TargetData target in once.hitList)
@@ -87,7 +89,6 @@ public class BombManager : ScenePool<BombManager>
                 landing.unit = unit;
                 landing.target = target;
                 landing.index = i;
-                landing.total = pieces;
                 landing.volley = volley;
                 fire(from + Vector3.up * i, unit.skillHitPoint, path, new Unit.CallBack(landing.onLand));
             }

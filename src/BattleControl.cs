@@ -269,7 +269,7 @@ public class BattleControl : MonoBehaviour
         // Static batching runs on the whole loaded scene. Anything under it should not move
         // afterwards.
         StaticBatchingUtility.Combine(go);
-        enableShadowCaster(go);
+        disableShadowCaster(go);
         this._reflectionFx = this.mainCamera.GetComponent<ReflectionFx>();
         // Reflection is only used on scenes whose root name contains "paris", with the two ground
         // meshes as reflectors. It is switched off everywhere else.
@@ -293,7 +293,7 @@ public class BattleControl : MonoBehaviour
     /// Turns off shadow casting on every MeshRenderer in the hierarchy except objects tagged
     /// BattleGround. The walk is recursive, so very deep hierarchies cost stack.
     /// </summary>
-    private void enableShadowCaster(GameObject obj)
+    private void disableShadowCaster(GameObject obj)
     {
         MeshRenderer component = obj.GetComponent<MeshRenderer>();
         if (!obj.CompareTag("BattleGround") && component != null)
@@ -303,7 +303,7 @@ public class BattleControl : MonoBehaviour
         for (int i = 0; i < obj.transform.childCount; i++)
         {
             GameObject obj2 = obj.transform.GetChild(i).gameObject;
-            this.enableShadowCaster(obj2);
+            this.disableShadowCaster(obj2);
         }
     }
 

@@ -44,7 +44,7 @@ public class Unit : MonoBehaviour
     public float explosionPer = 30.0f;
     public NodeHpBar _scriptHPBar;
     public TankTrail _tankTrail;
-    protected AudioSource ty;
+    protected AudioSource moveSound;
 
 	public static int maxDamageValue = 100000;		// 数值大于这就显示K
 	public static float nextOnceTimeScale = 0.1f;
@@ -226,9 +226,9 @@ public class Unit : MonoBehaviour
             else
             {
                 state = UnitState.move;
-                if (ty && !ty.isPlaying)
+                if (moveSound && !moveSound.isPlaying)
                 {
-                    ty.Play();
+                    moveSound.Play();
                 }
 
                 if (anim != null && !anim.IsPlaying(anim_run) && anim.GetClip(anim_run) != null)
@@ -279,9 +279,9 @@ public class Unit : MonoBehaviour
 	private void onMoveEnd()
 	{
 		stand(); 
-        if (ty && ty.isPlaying)
+        if (moveSound && moveSound.isPlaying)
         {
-            ty.Stop();
+            moveSound.Stop();
         }
 
         if (anim != null && !anim.IsPlaying(anim_stop) && anim.GetClip(anim_stop) != null)
@@ -1098,10 +1098,10 @@ public class Unit : MonoBehaviour
                 StartCoroutine(doSunJian());
             }else if (_once.superSkillType == 404)
             {
-                StartCoroutine(daLuZhi());
+                StartCoroutine(doLuZhi());
             }else if (_once.superSkillType == 201)
             {
-                StartCoroutine(daZhuGeLiang());
+                StartCoroutine(doZhuGeLiang());
             }
         }
 
@@ -1109,8 +1109,8 @@ public class Unit : MonoBehaviour
 
     private IEnumerator doCommonSuperSkill()
     {
-        CommonSuperSkill temp  = this.gameObject.AddComponent<CommonSuperSkill>();
-        temp.begin(this, _once, null, null);
+        CommonSuperSkill script = this.gameObject.AddComponent<CommonSuperSkill>();
+        script.begin(this, _once, null, null);
         yield return null;
     }
 
@@ -1250,14 +1250,14 @@ public class Unit : MonoBehaviour
         yield return null;
     }
 
-    private IEnumerator daLuZhi()
+    private IEnumerator doLuZhi()
     {
         LuZhiDaoDan script = this.gameObject.AddComponent<LuZhiDaoDan>();
         script.begin(this, _once, null, null);
         yield return null;
     }
 
-    private IEnumerator daZhuGeLiang()
+    private IEnumerator doZhuGeLiang()
     {
         ZhuGeLiangDaDaoDan script = this.gameObject.AddComponent<ZhuGeLiangDaDaoDan>();
         script.begin(this, _once, null, null);

@@ -245,7 +245,7 @@ public class BattleControl : MonoBehaviour
        
         // The camera starts 40 units behind the stage's attack position along the battle direction
         // and 10 units up, looking down that direction.
-        mainCamera.transform.position = battleAttackPositions[index - 1] - battleDirections[index - 1].normalized * (float)40 + Vector3.up * 10;
+        mainCamera.transform.position = battleAttackPositions[index - 1] - battleDirections[index - 1].normalized * 40f + Vector3.up * 10;
         mainCamera.transform.rotation = Quaternion.LookRotation(battleDirections[index - 1]);
     }
 
@@ -298,12 +298,11 @@ public class BattleControl : MonoBehaviour
         MeshRenderer component = obj.GetComponent<MeshRenderer>();
         if (!obj.CompareTag("BattleGround") && component != null)
         {
-            ((Renderer)component).shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+            component.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
         }
         for (int i = 0; i < obj.transform.childCount; i++)
         {
-            GameObject obj2 = obj.transform.GetChild(i).gameObject;
-            this.disableShadowCaster(obj2);
+            this.disableShadowCaster(obj.transform.GetChild(i).gameObject);
         }
     }
 
@@ -677,7 +676,7 @@ public class BattleControl : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         UIPool _uiManager = UIPool.getInstance();
         Transform allies = _uiManager.getLod(22);
-        allies.localScale = new Vector3(1, 1, 1);
+        allies.localScale = Vector3.one;
         yield return new WaitForSeconds(2.5f);
         _uiManager.destoryBattleNumber(allies);
     }
@@ -695,7 +694,7 @@ public class BattleControl : MonoBehaviour
         if (name.Equals("ani_start"))
         {
             GameObject storyControl = new GameObject("StoryControl");
-            StoryFirstControl scriptStoryControl = storyControl.AddComponent<StoryFirstControl>();
+            storyControl.AddComponent<StoryFirstControl>();
 
             if (StoryFirstControl.getInstance() != null)
             {
@@ -728,7 +727,7 @@ public class BattleControl : MonoBehaviour
         else if (name.Equals("look_scene"))
         {
             GameObject storyControl = new GameObject("StoryControl");
-            StoryFirstControl ctr = storyControl.AddComponent<StoryFirstControl>();
+            storyControl.AddComponent<StoryFirstControl>();
 
             if (StoryFirstControl.getInstance() != null)
             {
@@ -813,18 +812,15 @@ public class BattleControl : MonoBehaviour
     public void enter()
     {
         this.player = null;
-        if (this.player == null)
+        for (int i = 0; i < 6; i++)
         {
-            for (int i = 0; i < 6; i++)
+            Unit unit = this.attackTanks[i];
+            if (unit != null && unit.isAlive && unit.enterTime == 0)
             {
-                Unit unit = this.attackTanks[i];
-                if (unit != null && unit.isAlive && unit.enterTime == 0)
+                this.player = unit;
+                if (this.player.site == 2 || this.player.site == 5)
                 {
-                    this.player = unit;
-                    if (this.player.site == 2 || this.player.site == 5)
-                    {
-                        break;
-                    }
+                    break;
                 }
             }
         }

@@ -114,7 +114,7 @@ public class Unit : MonoBehaviour
         countList = new Dictionary<int, int>();
         _tankLayer = GameObject.Find("Game/Tanks");
         _mainCamera = BattleControl.GetInstance().mainCamera;
-        _root2D = GameObject.Find("UIRoot2D").gameObject;
+        _root2D = GameObject.Find("UIRoot2D");
         _UICamera = _root2D.transform.FindChild("Camera").gameObject;
         _superEffectList = new GameObject[10];
         _superEffectLength = 0;
@@ -637,7 +637,7 @@ public class Unit : MonoBehaviour
         {
             // The running total gets the same rounded-up share per hit, so it can go above the
             // real damage. For example, 100 over 3 hits adds 34 + 34 + 34 = 102.
-            BattleControl.GetInstance().addTotalDamage(Mathf.CeilToInt((float)targetData.value / (float)total)); 
+            BattleControl.GetInstance().addTotalDamage(Mathf.CeilToInt((float)targetData.value / total)); 
         }
 
         if (targetData.effectType == 1)
@@ -705,8 +705,8 @@ public class Unit : MonoBehaviour
 					if (buffTransform != null)
 					{
 						buffTransform.parent = _transform;
-						buffTransform.localPosition = new Vector3(0.0f, 0, 0.0f);
-						buffTransform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+						buffTransform.localPosition = Vector3.zero;
+						buffTransform.localScale = Vector3.one;
 						
 						buffList.Add(buff_type,buffTransform);
 						countList.Add(buff_type,1);
@@ -872,7 +872,7 @@ public class Unit : MonoBehaviour
     {
         yield return new WaitForSeconds(0.1f);
         _cutIn = UIPool.getInstance().getBattleNumber(UIPool.Type.cutinskill).gameObject;
-        _cutIn.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        _cutIn.transform.localScale = Vector3.one;
         Transform transWenzi = _cutIn.transform.Find("Panel1/skill_wenzi");
         UILabel skillname = transWenzi.gameObject.GetComponent<UILabel>();
         string spriteName = _once.skillPic;
@@ -953,7 +953,7 @@ public class Unit : MonoBehaviour
             }
         }
 
-        cutIn.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+        cutIn.localScale = Vector3.one;
         yield return new WaitForSeconds(0.5f / Unit.bombFlySpeedScale);
 
         // Only super skills with skillEffectType 0 fire from the cut-in. Skills above 0 are driven
@@ -1274,10 +1274,10 @@ public class Unit : MonoBehaviour
         }
 
         // dmg_factor is stored in hundredths. 200 shows "X 2" and 150 shows "X 1.5".
-        float factor = (float)_unitData.dmg_factor[step] / 100.0f;
+        float factor = _unitData.dmg_factor[step] / 100.0f;
         string factorText = string.Format("X {0:D}", Mathf.FloorToInt(factor));
         // The one-decimal format is used only when the factor has a fractional part.
-        if ((factor - (float)Mathf.FloorToInt(factor)) > 0)
+        if ((factor - Mathf.FloorToInt(factor)) > 0)
         {
             factorText = string.Format("X {0:F1}", factor);
         }
@@ -1406,7 +1406,7 @@ public class Unit : MonoBehaviour
                 // Each of a multi-hit's pieces shows the total rounded up over the hit count. For
                 // example, 100 damage over 3 hits shows "-34" three times, so the numbers add up
                 // to 102 rather than 100.
-                int damageValue = Mathf.CeilToInt((float)hitData.value / (float)total);
+                int damageValue = Mathf.CeilToInt((float)hitData.value / total);
                 string str = getDamageStr(damageValue);
                 damageNum = UIPool.getInstance().getBattleNumber(UIPool.Type.crit).gameObject;
                 NodeFightDamageNum script = damageNum.GetComponent<NodeFightDamageNum>();
@@ -1417,7 +1417,7 @@ public class Unit : MonoBehaviour
             }
             else
             {
-                int damageValue = Mathf.CeilToInt((float)hitData.value / (float)total);
+                int damageValue = Mathf.CeilToInt((float)hitData.value / total);
                 string str = getDamageStr(damageValue);
                 damageNum = UIPool.getInstance().getBattleNumber(UIPool.Type.damage).gameObject;
                 NodeFightDamageNum script = damageNum.GetComponent<NodeFightDamageNum>();
@@ -1434,7 +1434,7 @@ public class Unit : MonoBehaviour
             if (hitData.isCrit)
             {
                 // Heals are shown in full and are not divided by the hit count.
-                int damageValue = Mathf.CeilToInt((float)hitData.value);
+                int damageValue = Mathf.CeilToInt(hitData.value);
                 string str = getDamageStr(damageValue);
                 damageNum = UIPool.getInstance().getBattleNumber(UIPool.Type.health).gameObject;
                 NodeFightDamageNum script = damageNum.GetComponent<NodeFightDamageNum>();
@@ -1445,7 +1445,7 @@ public class Unit : MonoBehaviour
             }
             else
             {
-                int damageValue = Mathf.CeilToInt((float)hitData.value);
+                int damageValue = Mathf.CeilToInt(hitData.value);
                 string str = getDamageStr(damageValue);
                 damageNum = UIPool.getInstance().getBattleNumber(UIPool.Type.health).gameObject;
                 NodeFightDamageNum script = damageNum.GetComponent<NodeFightDamageNum>();
